@@ -33,6 +33,17 @@ namespace UnityEngine
             levels[index] = build;
         }
 
+        /// <summary>The first component of the scene whose type has this name, active or not.</summary>
+        public static Component Find(string typeName)
+        {
+            return objects.SelectMany(o => o.components).FirstOrDefault(c => c.GetType().Name == typeName);
+        }
+
+        public static T Find<T>() where T : Component
+        {
+            return objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+        }
+
         /// <summary>Starts the scene that has been built: Awake and OnEnable for what is active.</summary>
         public static void StartScene()
         {

@@ -1,0 +1,200 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: does the host's part of the engine. It builds scene 0, then runs frames with the
+/// input that it reads from standard input, one command a line (see the README). PlayerPrefs are
+/// kept in the file named by the first argument, as on a device.
+/// </summary>
+public static class Program
+{
+    const float FrameTime = 1f / 60f;
+
+    public static void Main(string[] args)
+    {
+        Console.SetOut(new CollapsingWriter(Console.Out));
+        PlayerPrefs.Open(args.Length > 0 ? args[0] : null);
+        Scene.Load();
+        string line;
+        while (!Engine.quitting && (line = Console.ReadLine()) != null)
+        {
+            line = line.Split('#')[0].Trim();
+            if (line.Length == 0) continue;
+            try
+            {
+                Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is MissingMemberException)
+            {
+                Console.WriteLine("? " + line + ": " + e.Message);
+            }
+        }
+        Console.Out.Flush();
+    }
+
+    static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "frames":
+                Frames(int.Parse(words[1]));
+                break;
+            case "wait":
+                Frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / FrameTime));
+                break;
+            case "swipe":
+                Swipe(words[1]);
+                break;
+            case "tap":
+                int taps = int.Parse(words[1]);
+                foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+                {
+                    Input.SetTouches(new Touch { position = new Vector2(500, 500), phase = phase, tapCount = taps });
+                    Frames(1);
+                }
+                break;
+            case "axis":
+                Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                break;
+            case "key":
+                var key = Enum.Parse<KeyCode>(words[1]);
+                Input.SetKey(key, true);
+                Frames(words.Length > 2 ? int.Parse(words[2]) : 1);
+                Input.SetKey(key, false);
+                break;
+            case "click":
+                Click(words[1], words.Skip(2).ToArray());
+                break;
+            case "show":
+                Console.WriteLine(words[1] + " = " + Describe(Resolve(words[1].Split('.'))));
+                break;
+            case "pref":
+                if (words.Length > 2)
+                {
+                    if (words[2].Contains('.')) PlayerPrefs.SetFloat(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                    else PlayerPrefs.SetInt(words[1], int.Parse(words[2]));
+                }
+                float f = PlayerPrefs.GetFloat(words[1]);
+                Console.WriteLine("pref " + words[1] + " = " + (f != 0 ? f.ToString(CultureInfo.InvariantCulture) : PlayerPrefs.GetInt(words[1]).ToString()));
+                break;
+            case "ad":
+                Advertisement.SetNextResult(Enum.Parse<ShowResult>(words[1], true));
+                break;
+            case "memory":
+                SystemInfo.graphicsMemorySize = int.Parse(words[1]);
+                break;
+            default:
+                throw new ArgumentException("unknown command");
+        }
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count && !Engine.quitting; i++) Engine.Frame(FrameTime);
+    }
+
+    /// <summary>
+    /// One finger, 100 px that way: down, two moves and up, a frame each. Like a real finger it
+    /// drifts 2 px across the way it goes.
+    /// </summary>
+    static void Swipe(string direction)
+    {
+        var way = direction == "left" ? new Vector2(-1, 0) : direction == "right" ? new Vector2(1, 0) : direction == "up" ? new Vector2(0, 1) : direction == "down" ? new Vector2(0, -1) : throw new ArgumentException("left, right, up or down");
+        var start = new Vector2(500, 500);
+        float[] distances = { 0, 50, 100, 100 };
+        for (int i = 0; i < distances.Length; i++)
+        {
+            var phase = i == 0 ? TouchPhase.Began : i == distances.Length - 1 ? TouchPhase.Ended : TouchPhase.Moved;
+            float drift = distances[i] / 50;
+            Input.SetTouches(new Touch { position = new Vector2(start.x + way.x * distances[i] + way.y * drift, start.y + way.y * distances[i] + way.x * drift), phase = phase, tapCount = 1 });
+            Frames(1);
+        }
+    }
+
+    /// <summary>A button press: TYPE.METHOD, or a method of an object that a field of TYPE holds, with its arguments.</summary>
+    static void Click(string path, string[] arguments)
+    {
+        var parts = path.Split('.');
+        object target = Resolve(parts.Take(parts.Length - 1).ToArray());
+        var method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == parts[parts.Length - 1] && m.GetParameters().Length == arguments.Length)
+            ?? throw new MissingMethodException(path);
+        var values = method.GetParameters().Select((p, i) => Convert.ChangeType(arguments[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        method.Invoke(target, values);
+    }
+
+    static object Resolve(string[] path)
+    {
+        object value = Engine.Find(path[0]) ?? throw new ArgumentException("no " + path[0] + " in the scene");
+        foreach (var name in path.Skip(1))
+        {
+            var type = value.GetType();
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            var field = type.GetField(name, flags);
+            var property = field == null ? type.GetProperty(name, flags) : null;
+            if (field == null && property == null) throw new MissingMemberException(type.Name, name);
+            value = field != null ? field.GetValue(value) : property.GetValue(value);
+            if (value == null) break;
+        }
+        return value;
+    }
+
+    static string Describe(object value)
+    {
+        switch (value)
+        {
+            case null: return "null";
+            case Text text: return text.text;
+            case GameObject go: return go.activeSelf ? "active" : "inactive";
+            case Image image: return image.fillAmount.ToString(CultureInfo.InvariantCulture);
+            case float number: return number.ToString(CultureInfo.InvariantCulture);
+            case System.Collections.IEnumerable list when !(value is string):
+                return "[" + string.Join(", ", list.Cast<object>().Select(Describe)) + "]";
+            default: return value.ToString();
+        }
+    }
+
+    /// <summary>Prints a line that repeats at once only once, with how often it came, like the editor console's Collapse.</summary>
+    sealed class CollapsingWriter : TextWriter
+    {
+        readonly TextWriter output;
+        string last;
+        int repeats;
+
+        public CollapsingWriter(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        public override System.Text.Encoding Encoding { get { return output.Encoding; } }
+
+        public override void WriteLine(string value)
+        {
+            if (value == last)
+            {
+                repeats++;
+                return;
+            }
+            Flush();
+            output.WriteLine(value);
+            last = value;
+        }
+
+        public override void WriteLine(object value)
+        {
+            WriteLine(value?.ToString());
+        }
+
+        public override void Flush()
+        {
+            if (repeats > 0) output.WriteLine("  (the line above " + repeats + " more times)");
+            repeats = 0;
+            output.Flush();
+        }
+    }
+}

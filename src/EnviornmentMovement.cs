@@ -541,7 +541,7 @@ public class EnviornmentMovement : MonoBehaviour
         PlayerPrefs.SetInt("totalCoins", PlayerPrefs.GetInt("totalCoins") + coinsNum);
         currentcoins.text = coinsNum.ToString();
         totalCoins.text = PlayerPrefs.GetInt("totalCoins").ToString();
-        currentScore.text = (score - score).ToString();
+        currentScore.text = score.ToString();
         totalscore.text = PlayerPrefs.GetInt("maxScore").ToString();
         lifeJackets.text = PlayerPrefs.GetInt("lifeJackets").ToString();
     }

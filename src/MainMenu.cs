@@ -291,9 +291,9 @@ public class MainMenu : MonoBehaviour {
 		
 		
 
-        // GetKey is true on every frame the key is held, so this branch repeats for as long as
-        // Escape stays down.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only on the frame the key goes down, so one press of the back
+        // button acts once however long it is held.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (shopPanel.activeSelf)
             {

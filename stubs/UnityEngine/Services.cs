@@ -49,8 +49,16 @@ namespace UnityEngine
         /// <summary>Host: whether the key is held from the next frame on.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down) held.Add(key);
-            else held.Remove(key);
+            if (down)
+            {
+                held.Add(key);
+            }
+            else
+            {
+                // Let go, so that a press right after it counts as a new one.
+                held.Remove(key);
+                heldBefore.Remove(key);
+            }
         }
 
         internal static void EndFrame()

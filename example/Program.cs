@@ -128,18 +128,32 @@ public static class Program
         method.Invoke(target, values);
     }
 
+    /// <summary>
+    /// Walks TYPE.MEMBER...: TYPE is a component of the scene or an engine class (QualitySettings),
+    /// a member is a field, a property, a method without arguments, or a component of the object.
+    /// </summary>
     static object Resolve(string[] path)
     {
-        object value = Engine.Find(path[0]) ?? throw new ArgumentException("no " + path[0] + " in the scene");
+        object value = Engine.Find(path[0]);
+        Type type = value?.GetType() ?? typeof(Engine).Assembly.GetType("UnityEngine." + path[0]) ?? throw new ArgumentException("no " + path[0] + " in the scene");
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         foreach (var name in path.Skip(1))
         {
-            var type = value.GetType();
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
             var field = type.GetField(name, flags);
-            var property = field == null ? type.GetProperty(name, flags) : null;
-            if (field == null && property == null) throw new MissingMemberException(type.Name, name);
-            value = field != null ? field.GetValue(value) : property.GetValue(value);
+            var property = type.GetProperty(name, flags);
+            var method = type.GetMethod(name, flags, Type.EmptyTypes);
+            if (field != null) value = field.GetValue(value);
+            else if (property != null) value = property.GetValue(value);
+            else if (method != null) value = method.Invoke(value, null);
+            else if (value is GameObject || value is Component)
+            {
+                var go = value as GameObject ?? ((Component)value).gameObject;
+                value = go.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == go && c.GetType().Name == name)
+                    ?? throw new MissingMemberException(type.Name, name);
+            }
+            else throw new MissingMemberException(type.Name, name);
             if (value == null) break;
+            type = value.GetType();
         }
         return value;
     }

@@ -24,11 +24,9 @@ public static class Program
         string line;
         while (!Engine.quitting && (line = Console.ReadLine()) != null)
         {
-            line = line.Split('#')[0].Trim();
-            if (line.Length == 0) continue;
             try
             {
-                Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                Run(line);
             }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is MissingMemberException)
             {
@@ -38,8 +36,11 @@ public static class Program
         Console.Out.Flush();
     }
 
-    static void Run(string[] words)
+    /// <summary>Runs one command line.</summary>
+    public static void Run(string line)
     {
+        string[] words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
         switch (words[0])
         {
             case "frames":
@@ -72,7 +73,7 @@ public static class Program
                 Click(words[1], words.Skip(2).ToArray());
                 break;
             case "show":
-                Console.WriteLine(words[1] + " = " + Describe(Resolve(words[1].Split('.'))));
+                Console.WriteLine(words[1] + " = " + Show(words[1]));
                 break;
             case "pref":
                 if (words.Length > 2)
@@ -92,6 +93,12 @@ public static class Program
             default:
                 throw new ArgumentException("unknown command");
         }
+    }
+
+    /// <summary>What `show` prints for TYPE.FIELD[.MEMBER...].</summary>
+    public static string Show(string path)
+    {
+        return Describe(Resolve(path.Split('.')));
     }
 
     static void Frames(int count)

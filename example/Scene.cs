@@ -15,8 +15,8 @@ using UnityEngine.UI;
 public static class Scene
 {
     public const float SectionLength = 1200;
-    // The power-up that lies in the right lane of each section.
-    public static readonly string[] SectionPowerUps = { "S", "K", "M", "DC" };
+    // The power-ups that lie in the right lane of each section, 40 apart from z 300.
+    public static readonly string[] PowerUpTags = { "S", "K", "M", "DC" };
     static readonly Vector3 Wide = new Vector3(80, 60, 2);
 
     static Transform placeholders;
@@ -150,7 +150,8 @@ public static class Scene
             fixedCoins[i] = Obj("fixedCoins" + i, section);
             for (int c = 0; c < 3; c++)
                 Trigger("coin", fixedCoins[i].transform, "C", new Vector3(-22, 0, 200 + 30 * c), new Vector3(6, 6, 6));
-            Trigger("powerUp", section, SectionPowerUps[i], new Vector3(22, 0, 300), new Vector3(6, 6, 6));
+            for (int p = 0; p < PowerUpTags.Length; p++)
+                Trigger("powerUp", section, PowerUpTags[p], new Vector3(22, 0, 300 + 40 * p), new Vector3(6, 6, 6));
             Trigger("hazard", section, "H", new Vector3(0, 0, 600), new Vector3(10, 20, 10));
             Trigger("speedUp", section, "ST", new Vector3(0, 0, 900), Wide);
             triggers[i] = Trigger("T", section, "T", new Vector3(0, 0, SectionLength), Wide);

@@ -43,11 +43,11 @@ static class Play
         return Find<EnviornmentMovement>();
     }
 
-    /// <summary>Hides every hazard of the track and of the hurdle packs.</summary>
-    public static void ClearHazards()
+    /// <summary>Hides the hazards under the given objects: by default the track's and the hurdle packs'.</summary>
+    public static void ClearHazards(params GameObject[] roots)
     {
         var packs = Find<CoinsSystem>();
-        var roots = Find<EnviornmentMovement>().enviornments.Concat(new[] { packs.coins_hurdlePack1, packs.coins_hurdlePack2 });
+        if (roots.Length == 0) roots = Find<EnviornmentMovement>().enviornments.Concat(new[] { packs.coins_hurdlePack1, packs.coins_hurdlePack2 }).ToArray();
         foreach (var collider in roots.SelectMany(r => r.GetComponentsInChildren<BoxCollider>(true)).Where(c => c.tag == "H"))
             collider.gameObject.SetActive(false);
     }

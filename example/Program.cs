@@ -28,7 +28,7 @@ public static class Program
             {
                 Run(line);
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is MissingMemberException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is MissingMemberException || e is TargetInvocationException)
             {
                 Console.WriteLine("? " + line + ": " + e.Message);
             }

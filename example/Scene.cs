@@ -182,7 +182,6 @@ public static class Scene
         // The player: Rigidbody, the three scripts in order, the collider and the animated "CP".
         var player = Obj("player", gamePlay.transform, tag: "P");
         var body = player.AddComponent<Rigidbody>();
-        body.isKinematic = true;
         var movement = Add<EnviornmentMovement>(player);
         var swipe = Add<SwipeDetector>(player);
         var firstTime = Add<FirstTimeSwipeDetector>(player);
@@ -273,7 +272,7 @@ public static class Scene
 
         // The bull runs at the player; the sweeper behind the player clears passed hazards.
         var bull = Obj("bull", gamePlay.transform, pos: new Vector3(0, 0, 300));
-        bull.AddComponent<Rigidbody>().isKinematic = true;
+        bull.AddComponent<Rigidbody>();
         bull.AddComponent<BoxCollider>().size = new Vector3(10, 20, 10);
         bull.AddComponent<AudioSource>();
         Obj("bullModel", bull.transform).AddComponent<Animator>();
@@ -281,7 +280,7 @@ public static class Scene
         moveForward.direction = new Vector3(0, 0, -1);
         moveForward.enviornmentMovement = movement;
         var sweeper = Obj("sweeper", gamePlay.transform, pos: new Vector3(0, 0, -60));
-        sweeper.AddComponent<Rigidbody>().isKinematic = true;
+        sweeper.AddComponent<Rigidbody>();
         sweeper.AddComponent<BoxCollider>().size = new Vector3(80, 60, 10);
         Add<HurdleDestructor>(sweeper);
 

@@ -38,7 +38,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic;
     }
 
     public class Mesh : Object
@@ -66,7 +65,6 @@ namespace UnityEngine
     {
         public Mesh mesh;
         public Matrix4x4 transform;
-        public int subMeshIndex;
     }
 
     public class MeshFilter : Component

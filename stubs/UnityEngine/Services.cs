@@ -16,11 +16,10 @@ namespace UnityEngine
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
         public int tapCount;
@@ -98,7 +97,6 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return values.TryGetValue(key, out object v) && v is int i ? i : 0; }
         public static float GetFloat(string key) { return values.TryGetValue(key, out object v) && v is float f ? f : 0; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
 
         public static void SetInt(string key, int value)
         {

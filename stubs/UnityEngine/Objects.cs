@@ -60,8 +60,7 @@ namespace UnityEngine
         {
             if (self == value) return;
             self = value;
-            foreach (var b in Engine.behaviours.ToArray())
-                if (b.transform.IsChildOf(transform)) b.Refresh();
+            transform.RefreshScripts();
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -251,6 +250,12 @@ namespace UnityEngine
                 position = world;
                 rotation = worldRotation;
             }
+            RefreshScripts();
+        }
+
+        /// <summary>Lets every script under this transform follow its new active state.</summary>
+        internal void RefreshScripts()
+        {
             foreach (var b in Engine.behaviours.ToArray())
                 if (b.transform.IsChildOf(this)) b.Refresh();
         }

@@ -27,7 +27,7 @@ public class SingleMeshConversation : MonoBehaviour {
 
 			for (int q=0;q<filters.Length;q++) {
 				combine[q].mesh = filters[q].sharedMesh;
-				combine[q].transform=filters[q].transform.localToWorldMatrix*filters[q].transform.worldToLocalMatrix;
+				combine[q].transform=filters[q].transform.localToWorldMatrix;
 			filters[q].gameObject.SetActive (false);
 			}
 

@@ -413,7 +413,7 @@ public class MenuTests
             Assert.All(script.transform.Cast<Transform>(), c => Assert.False(c.gameObject.activeSelf));
         }
         var single = Find<SingleMeshConversation>();
-        Assert.Equal(triangle.Concat(triangle), single.GetComponent<MeshFilter>().mesh.vertices);
+        Assert.Equal(worldParts, single.GetComponent<MeshFilter>().mesh.vertices);
         Assert.Equal(new Vector3(100, 0, 0), single.transform.position);
         Assert.True(Find<CombineMeshes>().meshBool);
     }

@@ -176,7 +176,6 @@ public class PurchasingProducts : MonoBehaviour
                 PlayerPrefs.SetInt("totalCoins", PlayerPrefs.GetInt("totalCoins")- l_J_Price);
                 PlayerPrefs.SetInt("lifeJackets", PlayerPrefs.GetInt("lifeJackets") + 6);
                 currentLifeJacketText.text = PlayerPrefs.GetInt("lifeJackets").ToString();
-                menuShieldText.text = PlayerPrefs.GetInt("lifeJackets").ToString();
                 ObjectPriceText.text = PlayerPrefs.GetInt("totalCoins").ToString();
 
             }
@@ -193,6 +192,7 @@ public class PurchasingProducts : MonoBehaviour
                 PlayerPrefs.SetInt("totalCoins", PlayerPrefs.GetInt("totalCoins") - s_Price);
                 PlayerPrefs.SetInt("totalShields", PlayerPrefs.GetInt("totalShields") + 6);
                 currentShieldsText.text = PlayerPrefs.GetInt("totalShields").ToString();
+                menuShieldText.text = PlayerPrefs.GetInt("totalShields").ToString();
                 ObjectPriceText.text = PlayerPrefs.GetInt("totalCoins").ToString();
 
             }

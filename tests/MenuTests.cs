@@ -263,6 +263,7 @@ public class MenuTests
         New("pref BV 1", "pref totalCoins " + (price + 100), "frames 1", "click PurchasingProducts." + panel + ".SetActive true", "click PurchasingProducts.ShopPurchasing");
         Assert.Equal(6, PlayerPrefs.GetInt(key));
         Assert.Equal(100, PlayerPrefs.GetInt("totalCoins"));
+        Assert.Equal(PlayerPrefs.GetInt("totalShields").ToString(), Find<MainMenu>().shieldTextMainMenu.text);
         Run("click PurchasingProducts.ShopPurchasing");
         Assert.True(Find<PurchasingProducts>().lockDescp.activeSelf);
         Assert.Equal(6, PlayerPrefs.GetInt(key));

@@ -226,8 +226,8 @@ public class PurchasingProducts : MonoBehaviour
                 PlayerPrefs.SetFloat("magnetTime", PlayerPrefs.GetFloat("magnetTime") + 6);
                 ObjectPriceText.text = PlayerPrefs.GetInt("totalCoins").ToString();
                 magnetPowerImage.fillAmount = 1;
-                magnet_Dscrpt.SetActive(false);
-                magnet_P_T.SetActive(true);
+                magnet_Dscrpt.SetActive(true);
+                magnet_P_T.SetActive(false);
             }
             else
             {
@@ -259,8 +259,8 @@ public class PurchasingProducts : MonoBehaviour
                 PlayerPrefs.SetFloat("doubleScoreTime", PlayerPrefs.GetFloat("doubleScoreTime") + 6);
                 ObjectPriceText.text = PlayerPrefs.GetInt("totalCoins").ToString();
                 doubleScorePowerImage.fillAmount = 1;
-                doubleCoin_Dscrpt.SetActive(false);
-                doubleScore_P_T.SetActive(true);
+                doubleCoin_Dscrpt.SetActive(true);
+                doubleScore_P_T.SetActive(false);
             }
             else
             {

@@ -270,9 +270,9 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData("magnetPanel", "magnetTime", "magnetPowerImage")]
-    [InlineData("doubleScorePanel", "doubleScoreTime", "doubleScorePowerImage")]
-    public void Job13_UpgradesInFourSteps(string panel, string key, string image)
+    [InlineData("magnetPanel", "magnetTime", "magnetPowerImage", "magnet_P_T", "magnet_Dscrpt")]
+    [InlineData("doubleScorePanel", "doubleScoreTime", "doubleScorePowerImage", "doubleScore_P_T", "doubleCoin_Dscrpt")]
+    public void Job13_UpgradesInFourSteps(string panel, string key, string image, string tag, string description)
     {
         New("frames 1", "pref totalCoins 3600", "click PurchasingProducts." + panel + ".SetActive true");
         var fill = (Image)typeof(PurchasingProducts).GetField(image).GetValue(Find<PurchasingProducts>());
@@ -283,6 +283,8 @@ public class MenuTests
             Assert.Equal(fillAmount, fill.fillAmount);
             Assert.Equal(coins, PlayerPrefs.GetInt("totalCoins"));
         }
+        Assert.False(((GameObject)typeof(PurchasingProducts).GetField(tag).GetValue(Find<PurchasingProducts>())).activeSelf);
+        Assert.True(((GameObject)typeof(PurchasingProducts).GetField(description).GetValue(Find<PurchasingProducts>())).activeSelf);
         Run("click PurchasingProducts.ShopPurchasing");
         Assert.True(Find<PurchasingProducts>().lockDescp.activeSelf);
         Assert.Equal(24f, PlayerPrefs.GetFloat(key));

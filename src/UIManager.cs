@@ -13,15 +13,16 @@ public class UIManager : MonoBehaviour
     public bool pauseTimeBool;
 
     /// <summary>
-    /// The ad stopped time, so it is resumed first. In the tutorial MB restarts the scrolling
-    /// itself; after it the run resumes here, and the shield left on by the crash takes the hazard
-    /// still touching the player and ends one second later through RSSE.
+    /// The ad stopped time, so it is resumed first. In the tutorial the player keeps its lane, as
+    /// FirstTimeSwipeDetector keeps its index, and MB restarts the scrolling itself. After a run's
+    /// crash the player is back in the centre lane and the run resumes here; the shield left on by
+    /// the crash takes the hazard still touching the player and ends one second later through RSSE.
     /// </summary>
     public void PlayerResetPos()
     {
         Time.timeScale = 1;
         enviornmentMovement.lifeJacketPanel.SetActive(false);
-        enviornmentMovement.transform.position = new Vector3(0, 0, 0);
+        enviornmentMovement.transform.position = new Vector3(enviornmentMovement.GetComponent<FirstTimeSwipeDetector>().enabled ? enviornmentMovement.transform.position.x : 0, 0, 0);
 
         if (!enviornmentMovement.GetComponent<FirstTimeSwipeDetector>().enabled)
         {

@@ -36,19 +36,21 @@ public class SwipeTests
     [Fact]
     public void TutorialHazardDropsThePlayerAndResetsAfterTwoSeconds()
     {
-        New("frames 1", "click MainMenu.Play", "frames 3", "wait 2.5");
+        // Left at the left arrow, then no swipe at the right one: the fall is in the left lane.
+        New("frames 1", "click MainMenu.Play", "wait 1.0", "swipe left", "wait 3.3");
         var tutorial = Find<FirstTimeSwipeDetector>();
-        Assert.Equal(-3, tutorial.transform.position.y);
+        Assert.Equal(new Vector3(-22, -3, -10), tutorial.transform.position);
         Assert.False(tutorial.playerCollider.gameObject.activeSelf);
         Assert.True(tutorial.pAnimator.GetBool("fall"));
         float stopped = tutorial.enviornment.transform.position.z;
         Run("wait 1.7");
         Assert.Equal(stopped, tutorial.enviornment.transform.position.z);
         Run("wait 0.4");
-        Assert.Equal(Vector3.zero, tutorial.transform.position);
+        Assert.Equal(new Vector3(-22, 0, 0), tutorial.transform.position);
+        Assert.Equal(-1, tutorial.positionIndex);
         Assert.False(tutorial.pAnimator.GetBool("fall"));
         // The track rewinds until an "FTF" stop, the collider back on at its checkpoint.
-        Run("wait 0.5");
+        Run("wait 1.2");
         Assert.True(tutorial.playerCollider.gameObject.activeSelf);
         float z = tutorial.enviornment.transform.position.z;
         Assert.True(z > stopped);

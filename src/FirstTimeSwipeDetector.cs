@@ -247,7 +247,7 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 			animTimer += Time.deltaTime;
 			if (animTimer >= animationTime) {
 				if (bendBool) {
-					// Puts the collider back after a duck, which BendOver lowered to colliderdown.
+					// Puts the collider back after a duck, which BendOver lowered by colliderdown.
 					playerCollider.position = childPlayer.transform.position;
 					bendBool = false;
 				}
@@ -372,8 +372,9 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 		}
 
 		animationTime = bendAnimLength;
-		// Lowers the collider for the duck, and FixedUpdate puts it back after bendAnimLength.
-		playerCollider.position = colliderdown;
+		// Lowers the collider in the player's lane for the duck, and FixedUpdate puts it back after
+		// bendAnimLength.
+		playerCollider.position = childPlayer.transform.position + colliderdown;
 		downArrow.SetActive (false);
 		moveSound.Play ();
 	}

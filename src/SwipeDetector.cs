@@ -339,7 +339,7 @@ public class SwipeDetector : MonoBehaviour {
 			firstBend = false;
 		}
 		animationTime = bendAnimLength;
-		playerCollider.position = colliderdown;
+		playerCollider.position = childPlayer.transform.position + colliderdown;
 		moveSound.Play ();
 		StartCoroutine (stopAnim());
 		

@@ -14,7 +14,9 @@ public class SwipeTests
         Run("wait 1");
         Assert.Equal(-160, tutorial.enviornment.transform.position.z, 10f);
         Assert.True(tutorial.leftArrow.activeSelf);
-        Run("swipe left", "wait 2.3");
+        Run("swipe left", "frames 12", "swipe down");
+        Assert.Equal(new Vector3(-22, -8, 0), tutorial.playerCollider.position);
+        Run("wait 2.1");
         Assert.Equal(new Vector3(-22, 0, 0), tutorial.transform.position);
         Assert.True(tutorial.rightArrow.activeSelf);
         Run("swipe right", "wait 1.8");
@@ -82,7 +84,7 @@ public class SwipeTests
         Assert.Equal("jumpAnim", swipe.playerAnimator.GetComponent<Animation>().playingClip);
         Assert.True(swipe.pAnimator.GetBool("j"));
         Run("wait 0.3", "swipe down");
-        Assert.Equal(-70, swipe.playerCollider.position.y);
+        Assert.Equal(new Vector3(22, -70, 0), swipe.playerCollider.position);
         Run("wait 0.9");
         Assert.Equal(-70, swipe.playerCollider.position.y);
         Run("wait 0.2");

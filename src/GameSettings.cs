@@ -113,7 +113,8 @@ public class GameSettings : MonoBehaviour {
     }
 
     /// <summary>
-    /// GPGSettings reads the authentication state as it stands right after SignIn returns.
+    /// Sign-in finishes after SignIn returns, so GPGStatus waits for it before GPGSettings reads
+    /// the authentication state.
     /// </summary>
     public void GPGLog()
     {
@@ -126,7 +127,10 @@ public class GameSettings : MonoBehaviour {
 
     IEnumerator GPGStatus()
     {
-       
+        while (!GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated)
+        {
+            yield return null;
+        }
         yield return StartCoroutine(GPGSettings());
     }
 

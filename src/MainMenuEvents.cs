@@ -4,7 +4,7 @@ using GooglePlayGames.BasicApi;
 
 /// <summary>
 /// Play Games sign-in for GameSettings. GameSettings reads the result from
-/// PlayGamesPlatform.Instance.localUser once SignIn returns.
+/// PlayGamesPlatform.Instance.localUser once the sign-in has finished.
 /// </summary>
 public class MainMenuEvents : MonoBehaviour
 {

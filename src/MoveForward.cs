@@ -21,7 +21,7 @@ public class MoveForward : MonoBehaviour {
 
     /// <summary>
     /// OnEnable runs before Start. The first enable records the local position, and every enable
-    /// after that returns the object there, so it can be reused.
+    /// after that returns the object there and sets it running again, so it can be reused.
     /// </summary>
     void OnEnable()
     {
@@ -31,6 +31,7 @@ public class MoveForward : MonoBehaviour {
             firstPosition = true;
         }
         transform.localPosition = firstPos;
+        run = false;
     }
 	// Use this for initialization
 	void Start () {
@@ -45,7 +46,7 @@ public class MoveForward : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        // Moves in world space while run is false. Contact with "P" sets run, and nothing here
+        // Moves in world space while run is false. Contact with "P" sets run, and OnEnable
         // clears it.
         if (!run)
         {

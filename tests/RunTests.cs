@@ -307,5 +307,7 @@ public class RunTests
         bull.gameObject.SetActive(false);
         bull.gameObject.SetActive(true);
         Assert.Equal(new Vector3(0, 0, 300), bull.transform.localPosition);
+        Run("frames 1");
+        Assert.True(bull.transform.localPosition.z < 300);
     }
 }

@@ -12,6 +12,7 @@ public class MultiCarouselsController : MonoBehaviour
     public Carousel[] carousels = new Carousel[0];
     private int currentCarouselIndex;
     private bool changingCarousel;
+    private bool triggered;
     public GameObject lockDescib;
     public GameObject charPriceButton;
     public GameObject boatPriceButton;
@@ -47,27 +48,28 @@ public class MultiCarouselsController : MonoBehaviour
 
     private void Update() {
         float axis = Input.GetAxis("Horizontal");
-        // Unlike the vertical branch, this is not gated by changingCarousel, so it asks for a step
-        // on every frame the axis is non-zero.
-        if (Mathf.Abs(axis) > 0f) {
+        // triggered allows one step per push, as in SingleCarouselController; onPrevious and onNext
+        // step the carousels together and refresh the specs.
+        if (!this.triggered && (Mathf.Abs(axis) >= 0.01f)) {
+            this.triggered = true;
             if (axis < 0f) {
-                this.carousels[this.currentCarouselIndex].Previous(delegate {
-                    this.OnChangedCarousel();
-                });
+                this.onPrevious();
             }
             else {
-                this.carousels[this.currentCarouselIndex].Next(delegate {
-                    this.OnChangedCarousel();
-                });
+                this.onNext();
             }
+        }
+        if (Mathf.Abs(axis) < 0.01f) {
+            this.triggered = false;
         }
         axis = Input.GetAxis("Vertical");
         // changingCarousel blocks another switch until the Show callback clears it.
         if ((Mathf.Abs(axis) > 0f) && !this.changingCarousel) {
             // A negative vertical axis moves to the next carousel down the array, shown with the
-            // UP transition.
+            // UP transition. The buttons also step the carousel after the current one, so the
+            // index stops at Length - 2.
             if (axis < 0f) {
-                if (this.currentCarouselIndex < (((int)this.carousels.Length) - 1)) {
+                if (this.currentCarouselIndex < (((int)this.carousels.Length) - 2)) {
                     this.currentCarouselIndex++;
                     Action onComplete = delegate {
                         this.OnChangedCarousel();

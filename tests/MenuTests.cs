@@ -196,8 +196,11 @@ public class MenuTests
         Assert.Equal(new[] { 1, 1 }, multi.carousels.Select(c => c.m_SelectedSlotIndex));
         Run("click MultiCarouselsController.zeroPosition");
         Assert.Equal("Skipper", multi.objectName.text);
-        Run("axis Horizontal -1", "frames 1", "axis Horizontal 0");
-        Assert.Equal(2, multi.carousels[0].m_SelectedSlotIndex);
+        Run("axis Horizontal -1", "frames 3", "axis Horizontal 0", "frames 1");
+        Assert.Equal(new[] { 2, 2 }, multi.carousels.Select(c => c.m_SelectedSlotIndex));
+        Assert.Equal("Captain", multi.objectName.text);
+        Run("axis Vertical -1", "frames 1", "axis Vertical 0", "click MultiCarouselsController.onNext");
+        Assert.Equal(new[] { 0, 0 }, multi.carousels.Select(c => c.m_SelectedSlotIndex));
     }
 
     [Fact]

@@ -8,8 +8,9 @@ public class SingleCarouselController : MonoBehaviour
 
     private void Update() {
         float axis = Input.GetAxis("Horizontal");
-        // triggered allows one step per push. It resets only once the axis is back under 0.01.
-        if (!this.triggered && (Mathf.Abs(axis) > 0f)) {
+        // triggered allows one step per push. A push starts at 0.01, and triggered resets only
+        // once the axis is back under it.
+        if (!this.triggered && (Mathf.Abs(axis) >= 0.01f)) {
             this.triggered = true;
             if (axis < 0f) {
                  this.carousel.Previous(null);

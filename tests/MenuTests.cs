@@ -211,6 +211,8 @@ public class MenuTests
         Assert.Equal(1, carousel.m_SelectedSlotIndex);
         Run("axis Horizontal 0", "frames 1", "axis Horizontal -1", "frames 3", "axis Horizontal 0", "frames 1", "axis Horizontal -1", "frames 1");
         Assert.Equal(2, carousel.m_SelectedSlotIndex);
+        Run("axis Horizontal 0", "frames 1", "axis Horizontal 0.005", "frames 2");
+        Assert.Equal(2, carousel.m_SelectedSlotIndex);
     }
 
     [Fact]

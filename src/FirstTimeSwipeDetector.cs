@@ -402,9 +402,11 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 					// up, -0.5 is down, and ±1 is left.
 					angleVector = Mathf.Atan2 (currentSwipe.y, currentSwipe.x) / 3.142f;
 						// A release needs a drag of more than 2 pixels on either axis, so a plain
-						// tap never counts as a swipe.
+						// tap never counts as a swipe, and leaves no angle to block a double tap.
 						if (currentSwipe.x > 2 || currentSwipe.y > 2 || currentSwipe.x < -2 || currentSwipe.y < -2) {
 							TouchMovement ();
+						} else {
+							angleVector = 0;
 						}
 					} else if (touchMoveBool) {
 						// touchMoveBool blocks further swipes until 0.1 s after release, so one

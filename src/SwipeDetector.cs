@@ -379,10 +379,12 @@ public class SwipeDetector : MonoBehaviour {
 						// 1.5708 / 3.142, which is about 0.5, so the player jumps.
 						angleVector = Mathf.Atan2 (currentSwipe.y, currentSwipe.x) / 3.142f;
 						// On release, a swipe counts only if it moved more than 2 px on either
-						// axis.
+						// axis. A smaller drift leaves no angle to block a double tap.
 						if(currentSwipe.x > 2 || currentSwipe.y > 2 || currentSwipe.x < -2 || currentSwipe.y <-2){
 							TouchMovement ();
 							angleText.text = "its on ended";
+						}else{
+							angleVector = 0;
 						}
 					}else if(touchMoveBool){
 						Invoke ("MTE",0.1f);

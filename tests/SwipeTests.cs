@@ -14,6 +14,12 @@ public class SwipeTests
         Run("wait 1");
         Assert.Equal(-160, tutorial.enviornment.transform.position.z, 10f);
         Assert.True(tutorial.leftArrow.activeSelf);
+        // A double tap whose taps drift a pixel, under the swipe threshold, uses a shield.
+        Touch(TouchPhase.Began, 0, 0);
+        Touch(TouchPhase.Ended, 0, 1);
+        Touch(TouchPhase.Began, 0, 0, 2);
+        Touch(TouchPhase.Ended, 0, 1, 2);
+        Assert.True(tutorial.shield.activeSelf);
         Run("swipe left", "frames 12", "swipe down");
         Assert.Equal(new Vector3(-22, -8, 0), tutorial.playerCollider.position);
         Run("wait 2.1");
@@ -100,9 +106,9 @@ public class SwipeTests
         Assert.Equal("skatjumpAnim", swipe.playerAnimator.GetComponent<Animation>().playingClip);
     }
 
-    static void Touch(TouchPhase phase, float x, float y)
+    static void Touch(TouchPhase phase, float x, float y, int taps = 1)
     {
-        Input.SetTouches(new Touch { position = new Vector2(500 + x, 500 + y), phase = phase, tapCount = 1 });
+        Input.SetTouches(new Touch { position = new Vector2(500 + x, 500 + y), phase = phase, tapCount = taps });
         Engine.Frame();
     }
 
@@ -154,7 +160,10 @@ public class SwipeTests
     {
         var movement = Running("pref totalShields 2");
         var swipe = Find<SwipeDetector>();
-        Run("tap 2");
+        Touch(TouchPhase.Began, 0, 0);
+        Touch(TouchPhase.Ended, 0, 1);
+        Touch(TouchPhase.Began, 0, 0, 2);
+        Touch(TouchPhase.Ended, 0, 1, 2);
         Assert.True(movement.shieldBool);
         Assert.True(swipe.shield.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("totalShields"));

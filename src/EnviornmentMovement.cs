@@ -489,12 +489,12 @@ public class EnviornmentMovement : MonoBehaviour
                 {
 
                     enviornments[currentEnvNum - 1].SetActive(false);
-                    fixedCoins[currentEnvNum - 1].SetActive(true);
+                    fixedCoins[currentEnvNum - 1].SetActive(false);
                 }
                 else if (currentEnvNum == 0)
                 {
                     enviornments[totalEnvNum].SetActive(false);
-                    fixedCoins[totalEnvNum].SetActive(true);
+                    fixedCoins[totalEnvNum].SetActive(false);
                 }
             }
             StartCoroutine(TriggerReActivate());

@@ -103,39 +103,39 @@ public class CoinsSystem : MonoBehaviour
 							{
 								case 0:
 											// The upper bound is exclusive, so the pick spans
-											// 0..Count-2, and with one pack left it is always 0.
+											// 0..Count-1, and with one pack left it is always 0.
 											// Removing the pack afterwards stops it being picked
 											// again before it is returned.
-											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_1_M.Count - 1);
+											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_1_M.Count);
 											Coins_n_Hurdle_Handler.coinsPack_1_M[currentCoinsIndex].transform.position = Coins_n_Hurdle_Handler.respawnPos[b].transform.position;
 											usedCoinsPack_Middle.Add(Coins_n_Hurdle_Handler.coinsPack_1_M[currentCoinsIndex]);
 											Coins_n_Hurdle_Handler.coinsPack_1_M.Remove(Coins_n_Hurdle_Handler.coinsPack_1_M[currentCoinsIndex]);
 
-											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_1_M.Count - 1);
+											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_1_M.Count);
 											Coins_n_Hurdle_Handler.hurdlePack_1_M[currentHurdleIndex].transform.position = Coins_n_Hurdle_Handler.respawnPos[b+1].transform.position;
 											usedHurdlesPack_Middle.Add(Coins_n_Hurdle_Handler.hurdlePack_1_M[currentHurdleIndex]);
 											Coins_n_Hurdle_Handler.hurdlePack_1_M.Remove(Coins_n_Hurdle_Handler.hurdlePack_1_M[currentHurdleIndex]);
 
 									break;
 								case 1:
-											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_1_S.Count - 1);
+											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_1_S.Count);
 											Coins_n_Hurdle_Handler.coinsPack_1_S[currentCoinsIndex].transform.position = Coins_n_Hurdle_Handler.left_Row[b];
 											usedCoinsPack_Side.Add(Coins_n_Hurdle_Handler.coinsPack_1_S[currentCoinsIndex]);
 											Coins_n_Hurdle_Handler.coinsPack_1_S.Remove(Coins_n_Hurdle_Handler.coinsPack_1_S[currentCoinsIndex]);
 											
-											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_1_S.Count - 1);
+											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_1_S.Count);
 											Coins_n_Hurdle_Handler.hurdlePack_1_S[currentHurdleIndex].transform.position = Coins_n_Hurdle_Handler.left_Row[b + 1];
 											usedHurdlesPack_Side.Add(Coins_n_Hurdle_Handler.hurdlePack_1_S[currentHurdleIndex]);
 											Coins_n_Hurdle_Handler.hurdlePack_1_S.Remove(Coins_n_Hurdle_Handler.hurdlePack_1_S[currentHurdleIndex]);
 											
 									break;
 								case 2:
-											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_1_S.Count - 1);
+											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_1_S.Count);
 											Coins_n_Hurdle_Handler.coinsPack_1_S[currentCoinsIndex].transform.position = Coins_n_Hurdle_Handler.right_Row[b];
 											usedCoinsPack_Side.Add(Coins_n_Hurdle_Handler.coinsPack_1_S[currentCoinsIndex]);
 											Coins_n_Hurdle_Handler.coinsPack_1_S.Remove(Coins_n_Hurdle_Handler.coinsPack_1_S[currentCoinsIndex]);
 										
-											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_1_S.Count - 1);
+											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_1_S.Count);
 											Coins_n_Hurdle_Handler.hurdlePack_1_S[currentHurdleIndex].transform.position = Coins_n_Hurdle_Handler.right_Row[b + 1];
 											usedHurdlesPack_Side.Add(Coins_n_Hurdle_Handler.hurdlePack_1_S[currentHurdleIndex]);
 											Coins_n_Hurdle_Handler.hurdlePack_1_S.Remove(Coins_n_Hurdle_Handler.hurdlePack_1_S[currentHurdleIndex]);
@@ -159,36 +159,36 @@ public class CoinsSystem : MonoBehaviour
 							switch (placeSelection)
 							{
 								case 0:
-											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_2_M.Count - 1);
+											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_2_M.Count);
 											Coins_n_Hurdle_Handler.coinsPack_2_M[currentCoinsIndex].transform.position = Coins_n_Hurdle_Handler.respawnPos[b].transform.position;
 											usedCoinsPack_Middle.Add(Coins_n_Hurdle_Handler.coinsPack_2_M[currentCoinsIndex]);
 											Coins_n_Hurdle_Handler.coinsPack_2_M.Remove(Coins_n_Hurdle_Handler.coinsPack_2_M[currentCoinsIndex]);
 
-											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_2_M.Count - 1);
+											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_2_M.Count);
 											Coins_n_Hurdle_Handler.hurdlePack_2_M[currentHurdleIndex].transform.position = Coins_n_Hurdle_Handler.respawnPos[b+1].transform.position;
 											usedHurdlesPack_Middle.Add(Coins_n_Hurdle_Handler.hurdlePack_2_M[currentHurdleIndex]);
 											Coins_n_Hurdle_Handler.hurdlePack_2_M.Remove(Coins_n_Hurdle_Handler.hurdlePack_2_M[currentHurdleIndex]);
 								
 									break;
 								case 1:
-											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_2_S.Count - 1);
+											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_2_S.Count);
 											Coins_n_Hurdle_Handler.coinsPack_2_S[currentCoinsIndex].transform.position = Coins_n_Hurdle_Handler.left_Row[b];
 											usedCoinsPack_Side.Add(Coins_n_Hurdle_Handler.coinsPack_2_S[currentCoinsIndex]);
 											Coins_n_Hurdle_Handler.coinsPack_2_S.Remove(Coins_n_Hurdle_Handler.coinsPack_2_S[currentCoinsIndex]);
 											
-											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_2_S.Count - 1);
+											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_2_S.Count);
 											Coins_n_Hurdle_Handler.hurdlePack_2_S[currentHurdleIndex].transform.position = Coins_n_Hurdle_Handler.left_Row[b + 1];
 											usedHurdlesPack_Side.Add(Coins_n_Hurdle_Handler.hurdlePack_2_S[currentHurdleIndex]);
 											Coins_n_Hurdle_Handler.hurdlePack_2_S.Remove(Coins_n_Hurdle_Handler.hurdlePack_2_S[currentHurdleIndex]);
 
 									break;
 								case 2:
-											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_2_S.Count - 1);
+											currentCoinsIndex = Random.Range(0,Coins_n_Hurdle_Handler.coinsPack_2_S.Count);
 											Coins_n_Hurdle_Handler.coinsPack_2_S[currentCoinsIndex].transform.position = Coins_n_Hurdle_Handler.right_Row[b];
 											usedCoinsPack_Side.Add(Coins_n_Hurdle_Handler.coinsPack_2_S[currentCoinsIndex]);
 											Coins_n_Hurdle_Handler.coinsPack_2_S.Remove(Coins_n_Hurdle_Handler.coinsPack_2_S[currentCoinsIndex]);
 										
-											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_2_S.Count - 1);
+											currentHurdleIndex = Random.Range(0,Coins_n_Hurdle_Handler.hurdlePack_2_S.Count);
 											Coins_n_Hurdle_Handler.hurdlePack_2_S[currentHurdleIndex].transform.position = Coins_n_Hurdle_Handler.right_Row[b + 1];
 											usedHurdlesPack_Side.Add(Coins_n_Hurdle_Handler.hurdlePack_2_S[currentHurdleIndex]);
 											Coins_n_Hurdle_Handler.hurdlePack_2_S.Remove(Coins_n_Hurdle_Handler.hurdlePack_2_S[currentHurdleIndex]);

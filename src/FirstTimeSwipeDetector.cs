@@ -120,7 +120,6 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 	bool firstPosBool;
 	public GameObject istGuideC;
 
-	// Bool Revamp :
 	Vector3 dir;
 	bool firstRunBool;
 	void Start ()
@@ -149,7 +148,6 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 		shieldIndex = PlayerPrefs.GetInt ("totalShields");
 		doubleTapBool = false;
 		enviornmentMovement.run = false;
-		// Revamp Code :
 		firstRunBool = true;
 		dir = new Vector3 (0, 0, -160);
 		// Cross-fades last half a clip, and animationTime uses the same half length so the bend
@@ -212,14 +210,12 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		// Testing Code :
 		if (firstRunBool) {
 			// While firstRunBool is set, the environment scrolls toward the player at 160 units
 			// per second. A crash stops it and MB restarts it.
 			enviornment.transform.position += dir * Time.deltaTime;
 		}
 
-		// Testing Above
 		if (firstPosBool) {
 			// After a reset, the player collider stays off until the player has passed the
 			// checkpoint picked by the last arrow trigger. This keeps the collider from hitting
@@ -544,12 +540,10 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 		// Tutorial crash: this stops scrolling, drops the player, disables the collider and blocks
 		// input, then MB resets after 2 s.
 		if (col.gameObject.tag == "FH") {
-			// Revamp Code :
 			firstRunBool = false;
 			dir = new Vector3 (0, 0, 0);
 			Debug.Log (dir);
 			enviornment.transform.position += new Vector3 (0, 0, 0);
-			// Revamp Above
 
 
 			playerCurrentAnim.CrossFade (fallAnimName);

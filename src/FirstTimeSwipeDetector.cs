@@ -319,14 +319,13 @@ public class FirstTimeSwipeDetector : MonoBehaviour {
 	}
 	public void Jump()
 	{
-		bool _bool = true; 
 		upArrow.SetActive (false);
 		// The Animator "j" flag is only a short pulse, and stopAnim clears it 0.1 s later.
 		pAnimator.SetBool ("j", true);
 		StartCoroutine (stopAnim());
 		// The shield state picks the jump style: doubleTapBool true uses the normal jumps,
 		// otherwise the skating jumps. Two clips alternate on each jump.
-		if (doubleTapBool ==_bool ) {
+		if (doubleTapBool) {
 			if (!firstJump) {
 				playerCurrentAnim.Blend (jumpAnimName, jumpAnimLenght);
 				firstJump = true;

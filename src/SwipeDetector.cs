@@ -302,11 +302,8 @@ public class SwipeDetector : MonoBehaviour {
 
 	public void Jump(){
 		
-		// jumpBool is always true, so the second branch runs exactly when doubleTapBool is true.
-		// Once a shield is used, the skating clips play instead. firstJump alternates between two
-		// clips.
-		bool jumpBool = true;
-
+		// Once a shield is used (doubleTapBool false), the skating clips play instead. firstJump
+		// alternates between two clips.
 		pAnimator.SetBool("j",true);
 		StartCoroutine (stopAnim());
 		if(!doubleTapBool){
@@ -317,7 +314,7 @@ public class SwipeDetector : MonoBehaviour {
 				playerCurrentAnim.Blend (skatingJumpAnim2Name, jumpAnimLenght);
 				firstJump = false;
 			}
-		}else if(doubleTapBool == jumpBool){
+		}else if(doubleTapBool){
 			if(!firstJump){
 				playerCurrentAnim.Blend (jumpAnimName, jumpAnimLenght);
 				firstJump = true;

@@ -1,5 +1,4 @@
 using Sidema.CarouselPro;
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -69,21 +68,19 @@ public class MultiCarouselsController : MonoBehaviour
             // UP transition. The buttons also step the carousel after the current one, so the
             // index stops at Length - 2.
             if (axis < 0f) {
-                if (this.currentCarouselIndex < (((int)this.carousels.Length) - 2)) {
+                if (this.currentCarouselIndex < (this.carousels.Length - 2)) {
                     this.currentCarouselIndex++;
-                    Action onComplete = delegate {
+                    this.carousels[this.currentCarouselIndex].Show(Carousel.VisibilityTransitionType.UP, delegate {
                         this.OnChangedCarousel();
-                    };
-                    this.carousels[this.currentCarouselIndex].Show(Carousel.VisibilityTransitionType.UP, onComplete);
+                    });
                     this.changingCarousel = true;
                 }
             }
             else if (this.currentCarouselIndex > 0) {
                 this.currentCarouselIndex--;
-                Action action2 = delegate {
+                this.carousels[this.currentCarouselIndex].Show(Carousel.VisibilityTransitionType.DOWN, delegate {
                     this.OnChangedCarousel();
-                };
-                this.carousels[this.currentCarouselIndex].Show(Carousel.VisibilityTransitionType.DOWN, action2);
+                });
                 this.changingCarousel = true;
             }
         }
